@@ -48,6 +48,7 @@ namespace bac_fix
             }
             // Replacing the destination makes a rerun overwrite packages moved by an earlier run,
             // so the tool can be run again. A source already moved is skipped by the check above.
+            Dpath = Path.GetFullPath(Dpath);
             if (File.Exists(Dpath))
             {
                 File.Delete(Dpath);
