@@ -4,10 +4,6 @@
 # under the XLive key. Writes them into Mono's own registry for the current $HOME.
 # Usage: stubs/registry.sh PERSONAL_DIR [DLC_BASE_PATH]
 set -eu
-if [ $# -lt 1 ]; then
-    echo "usage: $0 PERSONAL_DIR [DLC_BASE_PATH]" >&2
-    exit 2
-fi
 PERSONAL_DIR="$1" DLC_BASE_PATH="${2-}" csharp -e '
 var personal = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\User Shell Folders");
 personal.SetValue("Personal", Environment.GetEnvironmentVariable("PERSONAL_DIR"));
