@@ -10,6 +10,7 @@ passed=0
 failed=0
 tmp=$(mktemp -d)
 trap 'rm -rf "$tmp"' EXIT
+addon_content="57520fa0/00000002/201b4d3075a100be02471cd4526747665a59b573/Content"  # the first add-on's Content folder under DLCBasePath
 
 check() { # DESCRIPTION TEST-COMMAND...
     if "${@:2}"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAIL: $1"; fi
@@ -31,7 +32,7 @@ run_program() {
 
 echo "case a: add-on relocation"
 new_case dlc
-content="$dlc/57520fa0/00000002/201b4d3075a100be02471cd4526747665a59b573/Content"
+content="$dlc/$addon_content"
 cooked="$game/BmGame/CookedPCConsole"
 put "$content/PDLC.int" "language"
 put "$content/PDLCIN.upk" "PDLCIN new"
@@ -70,7 +71,7 @@ check "sources stay" same "$int/DLCChallenge1.INT" "challenge"
 
 echo "case d: no XLive key, no 200890 folder"
 new_case
-stray="$dlc/57520fa0/00000002/201b4d3075a100be02471cd4526747665a59b573/Content/PDLCIN.upk"
+stray="$dlc/$addon_content/PDLCIN.upk"
 put "$stray" "untouched"
 put "$game/BmGame/Localization/INT/Batman_Beyond.int" "beyond"
 put "$game/BmGame/Localization/INT/DLCChallenge2.int" "challenge"
