@@ -67,10 +67,10 @@ namespace bac_fix
         /// </summary>
         static void Main(string[] args)
         {
-            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(@"Software\Classes\Software\Microsoft\XLive\");
+            RegistryKey xliveKey = Registry.CurrentUser.OpenSubKey(@"Software\Classes\Software\Microsoft\XLive\");
             // Without the XLive key or its DLCBasePath value, all add-on folder work is skipped.
             // The localization cleanup and copies below still run.
-            string DlcPath = myKey == null ? null : (string)myKey.GetValue("DLCBasePath");
+            string DlcPath = xliveKey == null ? null : (string)xliveKey.GetValue("DLCBasePath");
             if (DlcPath != null)
             {
                 // Each add-on lives under a fixed hash-named folder beneath DLCBasePath. These
@@ -169,10 +169,10 @@ namespace bac_fix
 
             // The cache folder is cleared only after all add-on moves are done. A failure above
             // therefore leaves the cache untouched.
-            RegistryKey myKey2 = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\User Shell Folders\");
-            // This key is assumed to exist. A null myKey2 throws here, before any localization
+            RegistryKey shellFoldersKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\User Shell Folders\");
+            // This key is assumed to exist. A null shellFoldersKey throws here, before any localization
             // work.
-            string localPath = (string)myKey2.GetValue("Personal");
+            string localPath = (string)shellFoldersKey.GetValue("Personal");
             // The path is built from the raw registry value. If that value holds an unexpanded
             // variable such as %USERPROFILE%, Directory.Exists fails and the cache is left in
             // place.
