@@ -172,16 +172,16 @@ namespace bac_fix
             RegistryKey shellFoldersKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\User Shell Folders\");
             // This key is assumed to exist. A null shellFoldersKey throws here, before any localization
             // work.
-            string localPath = (string)shellFoldersKey.GetValue("Personal");
+            string personalPath = (string)shellFoldersKey.GetValue("Personal");
             // The path is built from the raw registry value. If that value holds an unexpanded
             // variable such as %USERPROFILE%, Directory.Exists fails and the cache is left in
             // place.
-            if(localPath!=null && Directory.Exists(localPath+@"\WB Games\Batman Arkham City\BmGame\Localization\"))
+            if(personalPath!=null && Directory.Exists(personalPath+@"\WB Games\Batman Arkham City\BmGame\Localization\"))
             {
                 // Recursive delete removes the whole cached localization folder, including
                 // subfolders. A file held open by a running game throws and ends the program.
-                new DirectoryInfo(localPath + @"\WB Games\Batman Arkham City\BmGame\Localization\").Delete(true);
-                Console.WriteLine("已删除：" + localPath + @"\WB Games\Batman Arkham City\BmGame\Localization\");
+                new DirectoryInfo(personalPath + @"\WB Games\Batman Arkham City\BmGame\Localization\").Delete(true);
+                Console.WriteLine("已删除：" + personalPath + @"\WB Games\Batman Arkham City\BmGame\Localization\");
             }
             // Targets are the relative folders 200860 and 200890 under the working directory, not
             // the cache deleted above. Missing target folders make these copies fail silently.
